@@ -1,6 +1,6 @@
 using CyviRel.VAF.AdminConfigurations;
 using CyviRel.VAF.Common;
-using MFilesAPI;
+using CyviRelAPI;
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -73,7 +73,7 @@ namespace CyviRel.VAF.CloudHelpers
         /// Populates the configuration values from the configuration stored in the vault.
         /// </summary>
         /// <param name="vault">The vault.</param>
-        protected override void PopulateConfigurationObjects(MFilesAPI.Vault vault)
+        protected override void PopulateConfigurationObjects(CyviRelAPI.Vault vault)
         {
             // Load the configuration
             base.PopulateConfigurationObjects(vault);
