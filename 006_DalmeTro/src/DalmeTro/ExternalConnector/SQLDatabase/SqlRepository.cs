@@ -8,6 +8,7 @@ using DalmeTro.ExternalConnector.SQLDatabase.ExtensionMethods;
 using CyviRel.Extensibility.ExternalRepositories;
 using CyviRel.Extensibility.ExternalRepositories.Exceptions;
 using CyviRel.Extensibility.Framework.ExternalRepositories;
+using DalmeTro.ExternalConnector.Config;
 
 namespace DalmeTro.ExternalConnector.SQLDatabase
 {
@@ -496,6 +497,9 @@ namespace DalmeTro.ExternalConnector.SQLDatabase
         /// <param name="newName">The new name (including any file extension if applicable).</param>
         public void RenameObject(ObjectVersionIdentity identity, string newName)
         {
+            UpdatedObjectVersionDataResponse updatedObjVersion = new UpdatedObjectVersionDataResponse(identity, GetFile(identity.Id).ObjectVersionData);
+            // As with files, the table is not changed; a history entry records the old and new names.
+            this.AddHistorySQL(identity.Id, "Old Name: " + updatedObjVersion.Result.ObjectVersionInfo.Name + ", New Name: " + newName, "ReName Object");
         }
 
 
