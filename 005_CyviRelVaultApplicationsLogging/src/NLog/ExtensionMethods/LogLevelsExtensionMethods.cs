@@ -37,12 +37,12 @@ namespace CyviRel.VaultApplications.Logging.NLog.ExtensionMethods
         {
             switch (logLevel)
             {
-                case LogLevel.Trace: return Resources.Configuration.MFiles_VaultApplications_Logging_LogLevel_Trace_Label;
-                case LogLevel.Debug: return Resources.Configuration.MFiles_VaultApplications_Logging_LogLevel_Debug_Label;
-                case LogLevel.Info: return Resources.Configuration.MFiles_VaultApplications_Logging_LogLevel_Info_Label;
-                case LogLevel.Warn: return Resources.Configuration.MFiles_VaultApplications_Logging_LogLevel_Warn_Label;
-                case LogLevel.Error: return Resources.Configuration.MFiles_VaultApplications_Logging_LogLevel_Error_Label;
-                case LogLevel.Fatal: return Resources.Configuration.MFiles_VaultApplications_Logging_LogLevel_Fatal_Label;
+                case LogLevel.Trace: return Resources.Configuration.CyviRel_VaultApplications_Logging_LogLevel_Trace_Label;
+                case LogLevel.Debug: return Resources.Configuration.CyviRel_VaultApplications_Logging_LogLevel_Debug_Label;
+                case LogLevel.Info: return Resources.Configuration.CyviRel_VaultApplications_Logging_LogLevel_Info_Label;
+                case LogLevel.Warn: return Resources.Configuration.CyviRel_VaultApplications_Logging_LogLevel_Warn_Label;
+                case LogLevel.Error: return Resources.Configuration.CyviRel_VaultApplications_Logging_LogLevel_Error_Label;
+                case LogLevel.Fatal: return Resources.Configuration.CyviRel_VaultApplications_Logging_LogLevel_Fatal_Label;
                 // Labels come from localized resources, so the text depends on the current UI
                 // culture.
                 default: throw new NotImplementedException(string.Format(Resources.NLog.Exceptions.LogLevelNotHandled, logLevel));

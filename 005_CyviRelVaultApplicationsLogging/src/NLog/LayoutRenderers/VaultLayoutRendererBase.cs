@@ -1,4 +1,4 @@
-using MFilesAPI;
+using CyviRelAPI;
 using NLog.LayoutRenderers;
 
 namespace CyviRel.VaultApplications.Logging.NLog.LayoutRenderers

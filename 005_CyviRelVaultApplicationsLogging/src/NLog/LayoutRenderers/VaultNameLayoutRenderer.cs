@@ -1,4 +1,4 @@
-using MFilesAPI;
+using CyviRelAPI;
 using NLog;
 using NLog.LayoutRenderers;
 using System.Text;

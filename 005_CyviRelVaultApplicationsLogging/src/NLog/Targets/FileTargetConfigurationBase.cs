@@ -18,7 +18,7 @@ namespace CyviRel.VaultApplications.Logging.NLog.Targets
     /// <seealso cref="MFiles.VaultApplications.Logging.NLog.NLogLogTargetConfigurationBase" />
     [DataContract]
     public abstract class FileTargetConfigurationBase<TAdvanced, TFileRotation>
-        : NLogLogTargetConfigurationBase
+        : FileTargetConfigurationBase
         where TAdvanced 
                 : FileTargetConfigurationBase<TAdvanced, TFileRotation>.AdvancedConfiguration, new()
         where TFileRotation 
@@ -613,6 +613,7 @@ namespace CyviRel.VaultApplications.Logging.NLog.Targets
     /// Defines targets for file targets.
     /// </summary>
     public abstract class FileTargetConfigurationBase
+        : NLogLogTargetConfigurationBase
     {
         #region Enumerations
 

@@ -141,7 +141,7 @@ namespace CyviRel.VaultApplications.Logging.NLog.Targets
                 yield return new ValidationFinding(
                     ValidationFindingType.Error,
                     this.GetType().FullName + "." + nameof( this.From ),
-                    global::CyviRel.VaultApplications.Logging.Resources.NLog.Targets.MailTarget.Exceptions.MFiles_VaultApplications_Logging_Targets_Mail_FromAddressNotPopulated
+                    global::CyviRel.VaultApplications.Logging.Resources.NLog.Targets.MailTarget.Exceptions.CyviRel_VaultApplications_Logging_Targets_Mail_FromAddressNotPopulated
                 );
             }
 
@@ -153,7 +153,7 @@ namespace CyviRel.VaultApplications.Logging.NLog.Targets
                 yield return new ValidationFinding(
                     ValidationFindingType.Error,
                     this.GetType().FullName ?? "",
-                    global::CyviRel.VaultApplications.Logging.Resources.NLog.Targets.MailTarget.Exceptions.MFiles_VaultApplications_Logging_Targets_Mail_NoAddressesSpecified
+                    global::CyviRel.VaultApplications.Logging.Resources.NLog.Targets.MailTarget.Exceptions.CyviRel_VaultApplications_Logging_Targets_Mail_NoAddressesSpecified
                 );
             }
         }

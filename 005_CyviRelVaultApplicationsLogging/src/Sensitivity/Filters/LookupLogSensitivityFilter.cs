@@ -5,9 +5,9 @@ using System.Linq;
 namespace CyviRel.VaultApplications.Logging.Sensitivity.Filters
 {
     /// <summary>
-    /// Provides filtering of <see cref="MFilesAPI.ILookup"/> for output.
+    /// Provides filtering of <see cref="CyviRelAPI.ILookup"/> for output.
     /// </summary>
-    public class LookupLogSensitivityFilter : LogSensitivityFilterBase<MFilesAPI.ILookup>
+    public class LookupLogSensitivityFilter : LogSensitivityFilterBase<CyviRelAPI.ILookup>
     {
         /// <summary>
         /// Custom flag value that, if <see cref="Sensitivity.Custom"/> is used (this flag does nothing otherwise), suppresses the logging of lookup display values.
@@ -20,16 +20,16 @@ namespace CyviRel.VaultApplications.Logging.Sensitivity.Filters
             yield return
             new VAF.Configuration.JsonEditor.ValueOption()
             {
-                Label = Resources.Configuration.MFiles_VaultApplication_Logging_Sensitivity_CustomFlags_HideLoggingOfLookupDisplayValues_Label,
-                HelpText = Resources.Configuration.MFiles_VaultApplication_Logging_Sensitivity_CustomFlags_HideLoggingOfLookupDisplayValues_HelpText,
+                Label = Resources.Configuration.CyviRel_VaultApplication_Logging_Sensitivity_CustomFlags_HideLoggingOfLookupDisplayValues_Label,
+                HelpText = Resources.Configuration.CyviRel_VaultApplication_Logging_Sensitivity_CustomFlags_HideLoggingOfLookupDisplayValues_HelpText,
                 Value = HideLoggingOfLookupDisplayValuesSensitivityFlag
             };
         }
 
         /// <returns><inheritdoc/></returns> 
         /// <inheritdoc cref="FilterValueForLogging(object, Sensitivity)" />
-        /// <param name="input">An instance of <see cref="MFilesAPI.ILookup"/>.</param>
-        public override string FilterValueForLogging(MFilesAPI.ILookup input, Sensitivity level, IEnumerable<string> customFlags, string format, IFormatProvider formatProvider)
+        /// <param name="input">An instance of <see cref="CyviRelAPI.ILookup"/>.</param>
+        public override string FilterValueForLogging(CyviRelAPI.ILookup input, Sensitivity level, IEnumerable<string> customFlags, string format, IFormatProvider formatProvider)
         {
             if (null == input) return String.Empty;
 

@@ -6,9 +6,9 @@ using System.Linq;
 namespace CyviRel.VaultApplications.Logging.Sensitivity.Filters
 {
     /// <summary>
-    /// Provides filtering of <see cref="MFilesAPI.NamedValues"/> for output.
+    /// Provides filtering of <see cref="CyviRelAPI.NamedValues"/> for output.
     /// </summary>
-    public class NamedValuesSensitivityFilter : LogSensitivityFilterBase<MFilesAPI.NamedValues>
+    public class NamedValuesSensitivityFilter : LogSensitivityFilterBase<CyviRelAPI.NamedValues>
     {
         /// <inheritdoc />
         public override IEnumerable<CyviRel.VAF.Configuration.JsonEditor.ValueOption> GetSupportedCustomFlags()
@@ -21,8 +21,8 @@ namespace CyviRel.VaultApplications.Logging.Sensitivity.Filters
             yield return 
             new VAF.Configuration.JsonEditor.ValueOption()
             {
-                Label = Resources.Configuration.MFiles_VaultApplication_Logging_Sensitivity_CustomFlags_ShowNamespaceNames_Label,
-                HelpText = Resources.Configuration.MFiles_VaultApplication_Logging_Sensitivity_CustomFlags_ShowNamespaceNames_HelpText,
+                Label = Resources.Configuration.CyviRel_VaultApplication_Logging_Sensitivity_CustomFlags_ShowNamespaceNames_Label,
+                HelpText = Resources.Configuration.CyviRel_VaultApplication_Logging_Sensitivity_CustomFlags_ShowNamespaceNames_HelpText,
                 Value = ShowNamespaceNamesSensitivityFlag
             };
         }
@@ -34,7 +34,7 @@ namespace CyviRel.VaultApplications.Logging.Sensitivity.Filters
 
         /// <returns><inheritdoc/></returns>
         /// <inheritdoc cref="FilterValueForLogging(object, Sensitivity)" />
-        public override string FilterValueForLogging(MFilesAPI.NamedValues input, Sensitivity level, IEnumerable<string> customFlags, string format, IFormatProvider formatProvider)
+        public override string FilterValueForLogging(CyviRelAPI.NamedValues input, Sensitivity level, IEnumerable<string> customFlags, string format, IFormatProvider formatProvider)
         {
             if (null == input) return string.Empty;
 

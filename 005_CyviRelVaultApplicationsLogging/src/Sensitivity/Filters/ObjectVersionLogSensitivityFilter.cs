@@ -5,23 +5,23 @@ using System.Linq;
 namespace CyviRel.VaultApplications.Logging.Sensitivity.Filters
 {
     /// <summary>
-    /// Provides filtering of <see cref="MFilesAPI.IObjectVersion"/> and <see cref="MFilesAPI.IObjectVersionAndProperties"/> for output.
+    /// Provides filtering of <see cref="CyviRelAPI.IObjectVersion"/> and <see cref="CyviRelAPI.IObjectVersionAndProperties"/> for output.
     /// </summary>
-    public class ObjectVersionLogSensitivityFilter : LogSensitivityFilterBase, ILogSensitivityFilter<MFilesAPI.IObjectVersion>, ILogSensitivityFilter<MFilesAPI.IObjectVersionAndProperties>
+    public class ObjectVersionLogSensitivityFilter : LogSensitivityFilterBase, ILogSensitivityFilter<CyviRelAPI.IObjectVersion>, ILogSensitivityFilter<CyviRelAPI.IObjectVersionAndProperties>
     {
         /// <summary>
-        /// Custom flag value that, if <see cref="Sensitivity.Custom"/> is used (this flag does nothing otherwise), suppresses the logging of the <see cref="MFilesAPI.IObjectVersion"/>'s title.
+        /// Custom flag value that, if <see cref="Sensitivity.Custom"/> is used (this flag does nothing otherwise), suppresses the logging of the <see cref="CyviRelAPI.IObjectVersion"/>'s title.
         /// </summary>
         public const string HideLoggingOfObjectTitlesSensitivityFlag = "HideLoggingOfObjectTitles";
 
         /// <returns><inheritdoc/></returns>
-        string ILogSensitivityFilter<MFilesAPI.IObjectVersion>.FilterValueForLogging(MFilesAPI.IObjectVersion input, Sensitivity level, IEnumerable<string> customFlags, string format)
+        string ILogSensitivityFilter<CyviRelAPI.IObjectVersion>.FilterValueForLogging(CyviRelAPI.IObjectVersion input, Sensitivity level, IEnumerable<string> customFlags, string format)
         {
             return FilterValueForLogging(input, level, customFlags, format, null);
         }
         /// <returns><inheritdoc/></returns>
-        /// <inheritdoc cref="ILogSensitivityFilter{MFilesAPI.IObjectVersion}.FilterValueForLogging(MFilesAPI.IObjectVersion, Sensitivity)" />
-        public virtual string FilterValueForLogging(MFilesAPI.IObjectVersion input, Sensitivity level, IEnumerable<string> customFlags, string format, IFormatProvider formatProvider)
+        /// <inheritdoc cref="ILogSensitivityFilter{CyviRelAPI.IObjectVersion}.FilterValueForLogging(CyviRelAPI.IObjectVersion, Sensitivity)" />
+        public virtual string FilterValueForLogging(CyviRelAPI.IObjectVersion input, Sensitivity level, IEnumerable<string> customFlags, string format, IFormatProvider formatProvider)
         {
             if (null == input) return string.Empty;
 
@@ -42,23 +42,23 @@ namespace CyviRel.VaultApplications.Logging.Sensitivity.Filters
         }
 
         /// <returns><inheritdoc/></returns>
-        string ILogSensitivityFilter<MFilesAPI.IObjectVersionAndProperties>.FilterValueForLogging(MFilesAPI.IObjectVersionAndProperties input, Sensitivity level, IEnumerable<string> customFlags, string format)
+        string ILogSensitivityFilter<CyviRelAPI.IObjectVersionAndProperties>.FilterValueForLogging(CyviRelAPI.IObjectVersionAndProperties input, Sensitivity level, IEnumerable<string> customFlags, string format)
         {
             return FilterValueForLogging(input, level, customFlags, format, null);
         }
 
         /// <returns><inheritdoc/></returns>
-        /// <inheritdoc cref="ILogSensitivityFilter{MFilesAPI.IObjectVersionAndProperties}.FilterValueForLogging(MFilesAPI.IObjectVersionAndProperties, Sensitivity)" />
-        public virtual string FilterValueForLogging(MFilesAPI.IObjectVersionAndProperties input, Sensitivity level, IEnumerable<string> customFlags, string format, IFormatProvider formatProvider)
+        /// <inheritdoc cref="ILogSensitivityFilter{CyviRelAPI.IObjectVersionAndProperties}.FilterValueForLogging(CyviRelAPI.IObjectVersionAndProperties, Sensitivity)" />
+        public virtual string FilterValueForLogging(CyviRelAPI.IObjectVersionAndProperties input, Sensitivity level, IEnumerable<string> customFlags, string format, IFormatProvider formatProvider)
         {
             // Returns an empty string for both a null input and a null VersionData, so the two
             // cases cannot be told apart in the log.
             if (null == input?.VersionData) return string.Empty;
 
             /* Need to get the sub-filter, and apply it to the input. */
-            if (!TryGetFilter<MFilesAPI.IObjectVersion>(out var filter) || null == filter)
+            if (!TryGetFilter<CyviRelAPI.IObjectVersion>(out var filter) || null == filter)
             {
-                Logger?.Error($"Could not load required sensitivity filter for {typeof(MFilesAPI.IObjectVersion).FullName}.  {typeof(ObjectVersionLogSensitivityFilter).FullName} will be used.");
+                Logger?.Error($"Could not load required sensitivity filter for {typeof(CyviRelAPI.IObjectVersion).FullName}.  {typeof(ObjectVersionLogSensitivityFilter).FullName} will be used.");
                 filter = new ObjectVersionLogSensitivityFilter();
             }
 
@@ -80,10 +80,10 @@ namespace CyviRel.VaultApplications.Logging.Sensitivity.Filters
             // formatted as an object version.
             switch (input)
             {
-                case MFilesAPI.IObjectVersion objectVersion:
+                case CyviRelAPI.IObjectVersion objectVersion:
                     return FilterValueForLogging(objectVersion, level, customFlags, format, formatProvider);
 
-                case MFilesAPI.IObjectVersionAndProperties objectVersionAndProperties:
+                case CyviRelAPI.IObjectVersionAndProperties objectVersionAndProperties:
                     return FilterValueForLogging(objectVersionAndProperties, level, customFlags, format, formatProvider);
 
                 default:
@@ -99,8 +99,8 @@ namespace CyviRel.VaultApplications.Logging.Sensitivity.Filters
             yield return
             new VAF.Configuration.JsonEditor.ValueOption()
             {
-                Label = Resources.Configuration.MFiles_VaultApplication_Logging_Sensitivity_CustomFlags_HideLoggingOfObjectTitles_Label,
-                HelpText = Resources.Configuration.MFiles_VaultApplication_Logging_Sensitivity_CustomFlags_HideLoggingOfObjectTitles_HelpText,
+                Label = Resources.Configuration.CyviRel_VaultApplication_Logging_Sensitivity_CustomFlags_HideLoggingOfObjectTitles_Label,
+                HelpText = Resources.Configuration.CyviRel_VaultApplication_Logging_Sensitivity_CustomFlags_HideLoggingOfObjectTitles_HelpText,
                 Value = HideLoggingOfObjectTitlesSensitivityFlag
             };
         }

@@ -5,13 +5,13 @@ using System.Linq;
 namespace CyviRel.VaultApplications.Logging.Sensitivity.Filters
 {
     /// <summary>
-    /// Provides filtering of <see cref="MFilesAPI.ITypedValue"/> for output.
+    /// Provides filtering of <see cref="CyviRelAPI.ITypedValue"/> for output.
     /// </summary>
-    public class TypedValueLogSensitivityFilter : LogSensitivityFilterBase<MFilesAPI.ITypedValue>
+    public class TypedValueLogSensitivityFilter : LogSensitivityFilterBase<CyviRelAPI.ITypedValue>
     {
         /// <returns><inheritdoc/></returns>
         /// <inheritdoc cref="FilterValueForLogging(object, Sensitivity)" />
-        public override string FilterValueForLogging(MFilesAPI.ITypedValue input, Sensitivity level, IEnumerable<string> customFlags, string format, IFormatProvider formatProvider)
+        public override string FilterValueForLogging(CyviRelAPI.ITypedValue input, Sensitivity level, IEnumerable<string> customFlags, string format, IFormatProvider formatProvider)
         {
             // Missing, NULL and uninitialized values are all written as "(empty)", so a value is
             // never read from them.
@@ -23,10 +23,10 @@ namespace CyviRel.VaultApplications.Logging.Sensitivity.Filters
             {
                 /* Depends on the ILookup / ILookups filter instance, but as these are at a high sensitivity and critical to the output, just get those instances to determine whether their values may need to be hidden. */
                 /* Need to get the sub-filter, and apply it to the input. */
-                case MFilesAPI.MFDataType.MFDatatypeLookup:
-                    if (!TryGetFilter<MFilesAPI.ILookup>(out var lookupFilter) || null == lookupFilter)
+                case CyviRelAPI.MFDataType.MFDatatypeLookup:
+                    if (!TryGetFilter<CyviRelAPI.ILookup>(out var lookupFilter) || null == lookupFilter)
                     {
-                        Logger?.Error($"Could not load required sensitivity filter for {typeof(MFilesAPI.ILookup).FullName}.  {typeof(LookupLogSensitivityFilter).FullName} will be used.");
+                        Logger?.Error($"Could not load required sensitivity filter for {typeof(CyviRelAPI.ILookup).FullName}.  {typeof(LookupLogSensitivityFilter).FullName} will be used.");
                         lookupFilter = new LookupLogSensitivityFilter();
                     }
 
@@ -34,10 +34,10 @@ namespace CyviRel.VaultApplications.Logging.Sensitivity.Filters
                     // flag applies here too.
                     return lookupFilter.FilterValueForLogging(input.GetValueAsLookup(), level, customFlags, format, formatProvider);
 
-                case MFilesAPI.MFDataType.MFDatatypeMultiSelectLookup:
-                    if (!TryGetFilter<MFilesAPI.ILookups>(out var lookupsFilter) || null == lookupsFilter)
+                case CyviRelAPI.MFDataType.MFDatatypeMultiSelectLookup:
+                    if (!TryGetFilter<CyviRelAPI.ILookups>(out var lookupsFilter) || null == lookupsFilter)
                     {
-                        Logger?.Error($"Could not load required sensitivity filter for {typeof(MFilesAPI.ILookups).FullName}.  {typeof(LookupsLogSensitivityFilter).FullName} will be used.");
+                        Logger?.Error($"Could not load required sensitivity filter for {typeof(CyviRelAPI.ILookups).FullName}.  {typeof(LookupsLogSensitivityFilter).FullName} will be used.");
                         lookupsFilter = new LookupsLogSensitivityFilter();
                     }
 
