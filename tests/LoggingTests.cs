@@ -198,6 +198,7 @@ namespace Tests
         [Fact]
         public void TargetsBecomeNLogTargetsWithTheirDefaultsAndRotation()
         {
+            new NLogManager().Initialize(TestVault());
             var variable = DefaultTargetConfiguration.LogDirectoryEnvironmentVariable;
             var defaultTarget = new DefaultTargetConfiguration();
             Assert.Equal("Default", defaultTarget.Name);
