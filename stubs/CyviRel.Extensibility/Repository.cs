@@ -34,8 +34,6 @@ namespace CyviRel.Extensibility.ExternalRepositories
 
         public ObjectIdentity ObjectIdentity { get; }
 
-        public string Type => ObjectIdentity.Type;
-
         /// <summary>The object id, without the type.</summary>
         public string Id => ObjectIdentity.Id;
     }
