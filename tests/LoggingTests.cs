@@ -95,6 +95,10 @@ namespace Tests
             };
             configuration.Targets.Add(FileTarget("low", LogLevel.Debug, LogLevel.Info));
             configuration.Targets.Add(FileTarget("high", LogLevel.Error, LogLevel.Fatal));
+            var eventLogLayout = ((NLog.Layouts.SimpleLayout)((NLog.Targets.EventLogTarget)new EventLogTargetConfiguration().AsNLogTarget()).Layout).Text;
+            var events = FileTarget("events", LogLevel.Warn, LogLevel.Error);
+            events.Advanced.Layout = eventLogLayout;
+            configuration.Targets.Add(events);
             var manager = new NLogManager();
             manager.Initialize(TestVault());
             manager.UpdateConfiguration(configuration);
@@ -126,6 +130,9 @@ namespace Tests
             Assert.Contains("|error on 'Contract' (0-123-4)", high);
             Assert.DoesNotContain("info 42", high);
             Assert.DoesNotContain("after shutdown", low + high);
+            var eventEntries = Read(Path.Combine(folder, "events.log"));
+            Assert.Contains("\r\n\r\nProcessing 'Contract' (0-123-4) / Step 2\r\n\r\nerror on 'Contract' (0-123-4)System.InvalidOperationException: boom", eventEntries);
+            Assert.Contains("\r\n\r\n\r\n\r\nwarn nowhere", eventEntries);
             Assert.Throws<InvalidOperationException>(() => manager.Initialize(TestVault()));
         }
 

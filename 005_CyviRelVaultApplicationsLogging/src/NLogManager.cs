@@ -29,17 +29,12 @@ namespace CyviRel.VaultApplications.Logging
 
         private bool isShutDown;
 
-        /// <summary>
-        /// Tells whether a debugger is attached; replaceable where none can be.
-        /// </summary>
-        public Func<bool> IsDebuggerAttached { get; set; } = () => Debugger.IsAttached;
-
         /// <inheritdoc />
         public ILoggingConfiguration Configuration
             => LogToAttachedDebugger ? new ConfigurationWithAttachedDebugger(configuration, debuggerSettings) : configuration;
 
         /// <inheritdoc />
-        public bool LogToAttachedDebugger => debuggerSettings != null && IsDebuggerAttached();
+        public bool LogToAttachedDebugger => debuggerSettings != null && Debugger.IsAttached;
 
         /// <summary>
         /// Registers the library's layout renderers, sets the vault renderers from the vault and
@@ -111,7 +106,7 @@ namespace CyviRel.VaultApplications.Logging
                 nlogConfiguration.AddRule(target.MinimumLogLevel.ToNLogLevel(), target.MaximumLogLevel.ToNLogLevel(), wrapper, "*");
             }
 
-            ContextLayoutRenderer.Separator = (current as LoggingConfigurationBase)?.Advanced?.ContextSeparator ?? ContextLayoutRenderer.DefaultSeparator;
+            ContextLayoutRenderer.Separator = (configuration as LoggingConfigurationBase)?.Advanced?.ContextSeparator ?? ContextLayoutRenderer.DefaultSeparator;
 
             var renderInternalLogs = current?.RenderInternalLogs == true;
             InternalLogger.LogLevel = renderInternalLogs ? global::NLog.LogLevel.Info : global::NLog.LogLevel.Off;

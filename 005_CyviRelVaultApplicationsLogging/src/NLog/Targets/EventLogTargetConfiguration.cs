@@ -33,7 +33,7 @@ namespace CyviRel.VaultApplications.Logging.NLog.Targets
             = "${event-properties:EventID:whenEmpty=0}";
         /// <summary>
         /// The layout writes the vault name with its GUID uppercased in braces, the application and
-        /// process, then logger, call site, nested context and message. Each section is separated
+        /// process, then logger, call site, logging context and message. Each section is separated
         /// by CRLF, and the exception's ToString output is appended directly after the message.
         /// </summary>
         internal const string DefaultLayout
@@ -43,7 +43,7 @@ namespace CyviRel.VaultApplications.Logging.NLog.Targets
             "${logger}\r\n" +
             "${callsite}\r\n" +
             "\r\n" +
-            "${ndlc}\r\n" +
+            "${log-context}\r\n" +
             "\r\n" +
             "${message}${exception:format=ToString}";
 
