@@ -9,7 +9,6 @@ using CyviRel.Extensibility.Framework.ExternalRepositories;
 using CyviRel.Extensibility.Hosting.ExternalRepositories;
 using DalmeTro.ExternalConnector.Config;
 using DalmeTro.ExternalConnector.SQLDatabase;
-using DalmeTro.ExternalConnector.SQLDatabase.ExtensionMethods;
 using Xunit;
 
 namespace Tests
@@ -94,7 +93,8 @@ namespace Tests
         [Fact]
         public void AWrongPasswordFailsOpen()
         {
-            Assert.ThrowsAny<Exception>(() => connection.Open(Login("wrong-" + ConnectorDatabase.Password)));
+            var e = Assert.Throws<Exception>(() => connection.Open(Login("wrong-" + ConnectorDatabase.Password)));
+            Assert.Contains("password authentication failed for user \"" + ConnectorDatabase.User + "\"", e.Message);
         }
 
         [Fact]
@@ -168,13 +168,6 @@ namespace Tests
             Assert.Same(ids[0], objects.GetVersionVisibilityToUser(ids).Single().Visible);
             Assert.True(objects.GetFileReadAccessForUser(new[] { new ObjectFileVersionIdentity(ids[0], FileVersionIdentity.Latest("2")) }).Single().ReadAllowed);
             Assert.Equal("Dummy User", session.GetCurrentUserData(new HostUserDataRequest()).UserInfo.DisplayName);
-        }
-
-        [Fact]
-        public void FolderIdentitiesRunFromTheRootToTheFolder()
-        {
-            Assert.Equal(new[] { "r", @"r\North", @"r\North\Oslo" }, new FolderIdentity(@"r\North\Oslo").GetFolderIdentities().Select(f => f.Id));
-            Assert.Equal(new[] { "r" }, new FolderIdentity("r").GetFolderIdentities().Select(f => f.Id));
         }
     }
 }

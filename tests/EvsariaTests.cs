@@ -14,6 +14,8 @@ namespace Tests
             Convert.FromBase64String(cipher);
             CryptoEngine.Decrypt(cipher, out var plain);
             Assert.Equal("Grüße, 東京 — ok", plain);
+            CryptoEngine.Encrypt("Invoice 42 paid", out var known);
+            Assert.Equal("YJQySApViMhelJ35ISDv1w==", known);
         }
 
         [Fact]

@@ -69,12 +69,19 @@ namespace Tests
         {
             var source = new HostFolderDataRequest(NoNamedAcls)
                 .SetFolderInfoRequest(RequestPartUsage.Requested)
-                .SetObjectDataRequest(RequestPartUsage.Requested, ObjectRequest(NoNamedAcls).SetPropertiesRequest(RequestPartUsage.Requested, new[] { "title" }));
+                .SetPermissionsRequest(RequestPartUsage.Optional)
+                .SetObjectDataRequest(RequestPartUsage.Requested, ObjectRequest(NoNamedAcls)
+                    .SetPropertiesRequest(RequestPartUsage.Requested, new[] { "title" })
+                    .SetLocationRequest(RequestPartUsage.Optional)
+                    .SetIndexingInfoRequest(RequestPartUsage.Requested));
 
             var clone = HostFolderDataRequest.CreateClone(source);
             Assert.Equal(RequestPartUsage.Requested, clone.FolderInfo.Usage);
+            Assert.Equal(RequestPartUsage.Optional, clone.Permissions.Usage);
             Assert.NotSame(source.HostObjectDataRequest, clone.HostObjectDataRequest);
             Assert.Equal(new[] { "title" }, clone.HostObjectDataRequest.Properties.RequestedProperties);
+            Assert.Equal(RequestPartUsage.Optional, clone.HostObjectDataRequest.Location.Usage);
+            Assert.Equal(RequestPartUsage.Requested, clone.HostObjectDataRequest.IndexingInfo.Usage);
 
             var empty = HostFolderDataRequest.CreateEmpty(source, HostFolderDataRequest.ObjectDataRequestCopyBehaviour.CopyAsEmpty);
             Assert.Equal(RequestPartUsage.NotPresent, empty.FolderInfo.Usage);

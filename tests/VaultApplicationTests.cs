@@ -100,6 +100,7 @@ namespace Tests
             Assert.Equal("s2", app.Configuration.Server);
             Assert.Equal("p1", app.Configuration.Password);
             Assert.Equal("k1", app.Configuration.Account.ApiKey);
+            Assert.Contains("\"p1\"", Stored(vault));
             Assert.DoesNotContain(Mask, Stored(vault));
 
             node.SaveConfiguration(context, "{\"Server\":\"s2\",\"Password\":\"p2\",\"Account\":{\"ApiKey\":\"\"}}", new ClientOperations());
@@ -138,7 +139,6 @@ namespace Tests
             Assert.Contains("ExecuteOnClick", node.GetDashboardContent(context));
             Assert.Equal(DomainStatus.Warning, node.GetStatusSummary(context).Status);
             Assert.True(node.GetCapabilities().HasFlag(ConfigurationDomain.Capabilities.ConfigurationFolders));
-            Assert.Throws<NotImplementedException>(() => node.GetSubDomainNodes(context));
 
             var commands = node.GetCommands(context).ToDictionary(c => c.ID);
             var operations = new ClientOperations();
