@@ -8,14 +8,18 @@ namespace Tests
         [Fact]
         public void RowsWithAttributesAndElementsBecomeATable()
         {
-            var table = new ValidateXML().TryParseXml(
-                "<results><row id=\"1\"><name>Oslo</name></row><row id=\"2\"><name>Bergen</name></row></results>");
+            const string xml = "<results><row id=\"1\"><name>Oslo</name></row><row id=\"2\"><name>Bergen</name></row></results>";
+            var table = new ValidateXML().TryParseXml(xml);
 
             Assert.Equal(2, table.Rows.Count);
             Assert.True(table.Columns.Contains("id"));
             Assert.False(table.Columns.Contains("@id"));
             Assert.Equal("2", table.Rows[1]["id"]);
             Assert.Equal("Bergen", table.Rows[1]["name"]);
+
+            var declared = new ValidateXML().TryParseXml("<?xml version=\"1.0\" encoding=\"utf-8\"?>" + xml);
+            Assert.Equal(2, declared.Rows.Count);
+            Assert.Equal("Bergen", declared.Rows[1]["name"]);
         }
 
         [Fact]

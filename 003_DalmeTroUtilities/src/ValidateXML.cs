@@ -20,8 +20,8 @@ namespace DalmeTro.Utilities
 			XmlDocument xmlDoc = new XmlDocument();
 			xmlDoc.LoadXml(xml);
 
-			// A first node without children, such as an empty root, yields null.
-			if (!xmlDoc.FirstChild.HasChildNodes)
+			// A root element without children, such as an empty root, yields null.
+			if (!xmlDoc.DocumentElement.HasChildNodes)
 				return null;
 
 			try
@@ -43,13 +43,13 @@ namespace DalmeTro.Utilities
 					}
 				}
 				else {
-					dataTable = ds.Tables[0];
+					dataTable = null;
 				}
 				return dataTable;
 			}
-			catch (Exception e)
+			catch (Exception)
 			{
-				throw e;
+				throw;
 			}
 		}
 
@@ -57,7 +57,7 @@ namespace DalmeTro.Utilities
 		private static string convertToJson(XmlDocument xmlDoc)
 		{
 			//Get the child node (table) of the results
-			XmlNodeList nodeList = xmlDoc.GetElementsByTagName(xmlDoc.FirstChild.FirstChild.Name);
+			XmlNodeList nodeList = xmlDoc.GetElementsByTagName(xmlDoc.DocumentElement.FirstChild.Name);
 
 			//If only 1 result set the json array attribute to true so the json array constructor contains the results
 			//This ensures the data set will have at least one record in the table so the create table will be structured properly
@@ -72,7 +72,7 @@ namespace DalmeTro.Utilities
 			}
 			// Passing true omits the root element, so the JSON root is the object of result lists
 			// that DataSet expects.
-			return JsonConvert.SerializeXmlNode(xmlDoc, Newtonsoft.Json.Formatting.None, true);
+			return JsonConvert.SerializeXmlNode(xmlDoc.DocumentElement, Newtonsoft.Json.Formatting.None, true);
 		}
 	}
 }
