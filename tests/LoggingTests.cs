@@ -37,6 +37,12 @@ namespace Tests
         public override string FilterValueForLogging(ILookup value, Sensitivity level, IEnumerable<string> customFlags, string format, IFormatProvider formatProvider) => "shown";
     }
 
+    [DoNotAutomaticallyRegister]
+    public class ObjectTitleFilter : LogSensitivityFilterBase<IObjectVersion>
+    {
+        public override string FilterValueForLogging(IObjectVersion value, Sensitivity level, IEnumerable<string> customFlags, string format, IFormatProvider formatProvider) => "title";
+    }
+
     /// <summary>Everything here shares NLog's global configuration, so it runs one test at a time.</summary>
     [CollectionDefinition("Logging", DisableParallelization = true)]
     public class LoggingCollection
@@ -235,10 +241,17 @@ namespace Tests
             Assert.Equal(NLog.Targets.FileArchivePeriod.Hour, nlogFile.ArchiveEvery);
             Assert.Equal("yyyyMMddHH", nlogFile.ArchiveDateFormat);
             Assert.Equal(3, nlogFile.MaxArchiveFiles);
+            Assert.Equal(1024 * 1024L, nlogFile.ArchiveAboveSize);
             Assert.Equal(Path.Combine(folder, "{#}.log"), nlogFile.ArchiveFileName.Render(NLog.LogEventInfo.CreateNullEvent()));
 
-            var eventLog = (NLog.Targets.EventLogTarget)new EventLogTargetConfiguration { Name = "events" }.AsNLogTarget();
+            var eventLog = (NLog.Targets.EventLogTarget)new EventLogTargetConfiguration
+            {
+                Name = "events",
+                Advanced = new EventLogTargetConfiguration.AdvancedConfiguration { MaxMessageLength = 100, OverflowAction = EventLogTargetConfiguration.EventLogOverflowAction.Split }
+            }.AsNLogTarget();
             Assert.Equal("Application", eventLog.Log);
+            Assert.Equal(100, eventLog.MaxMessageLength);
+            Assert.Equal(NLog.Targets.EventLogTargetOverflowAction.Split, eventLog.OnOverflow);
             Assert.Equal("Test app 2.5.1", eventLog.Source.Render(NLog.LogEventInfo.CreateNullEvent()));
 
             var mail = new MailTargetConfiguration { Name = "mail", From = new MailTargetConfiguration.EmailAddress("a@example.org") };
@@ -321,6 +334,16 @@ namespace Tests
             own.Remove<ILookup>();
             Assert.False(own.HasFilter<ILookup>());
             Assert.Empty(replacement.FactoryRegistrations);
+
+            var versions = new ObjectVersionLogSensitivityFilter();
+            own.Register(versions);
+            var titles = new ObjectTitleFilter();
+            own.Register((ILogSensitivityFilter)titles);
+            Assert.Same(titles, own.GetFilter(typeof(IObjectVersion), false));
+            Assert.Same(versions, own.GetFilter(typeof(IObjectVersionAndProperties), false));
+            own.Remove(versions);
+            Assert.Same(titles, own.GetFilter(typeof(IObjectVersion), false));
+            Assert.False(own.HasFilter(typeof(IObjectVersionAndProperties), false));
 
             var options = new CustomSensitivityFlagsOptionsProvider().GetOptions(null).ToList();
             Assert.Equal(new[] { "Hide lookup display values", "Hide object titles", "Show named-value names" }, options.Select(o => o.Label));

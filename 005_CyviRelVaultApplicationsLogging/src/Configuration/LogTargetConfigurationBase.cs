@@ -160,7 +160,7 @@ namespace CyviRel.VaultApplications.Logging.Configuration
                 yield return
                     new ValidationFinding(
                         ValidationFindingType.Error,
-                        this.GetType().FullName + "." + nameof(Name),
+                        this.GetType().FullName + "." + nameof(MinimumLogLevel),
                         Resources.ValidationFindings.MinimumLogLevelGreaterThanMaximum);
             }
         }

@@ -22,8 +22,8 @@ namespace CyviRel.VaultApplications.Logging.Sensitivity
         protected Dictionary<Type, ILogSensitivityFilter> Filters { get; } = new Dictionary<Type, ILogSensitivityFilter>();
 
         /// <summary>
-        /// Guards Filters during Register and Remove; lookups and Clear read the dictionary without
-        /// taking this lock.
+        /// Guards Filters during Register, Remove and lookups by TryGetFilter; Clear and HasFilter
+        /// read the dictionary without taking this lock.
         /// </summary>
         private readonly object _lock = new object();
 
@@ -67,10 +67,10 @@ namespace CyviRel.VaultApplications.Logging.Sensitivity
                             Logger?.Warn($"Attempted to register {filter.GetType().FullName} for type {type.FullName}, but a filter already exists and overwriteExistingRegistrations is set to false.  Skipping registration.");
                             continue;
                         }
-                        // Removing by type drops the old filter from every type it supports, not
-                        // just this one, so replacing one type can leave other types with no
-                        // filter.
-                        Remove(type);
+                        // Only this type's entry is replaced; the old filter stays registered for
+                        // any other type it supports.
+                        Filters[type].FactoryRegistrations.Remove(this);
+                        Filters.Remove(type);
                     }
                     Logger.Debug($"Registering {filter.GetType().FullName} as sensitivity filter for {type.FullName}");
                     // Add rather than the indexer: the slot is known to be free here, so a
@@ -102,9 +102,9 @@ namespace CyviRel.VaultApplications.Logging.Sensitivity
                         Logger?.Warn($"Attempted to register {filter.GetType().FullName} for type {typeof(TType).FullName}, but a filter already exists and overwriteExistingRegistrations is set to false.  Skipping registration.");
                         return;
                     }
-                    // Same as the non-generic overload: the previous filter is removed from all of
-                    // its types, not only TType.
-                    Remove<TType>();
+                    // Same as the non-generic overload: the previous filter keeps its other types.
+                    Filters[typeof(TType)].FactoryRegistrations.Remove(this);
+                    Filters.Remove(typeof(TType));
                 }
                 Logger.Debug($"Registering {filter.GetType().FullName} as sensitivity filter for {typeof(TType).FullName}");
                 // The cast assumes the generic filter also implements the non-generic interface;
@@ -143,9 +143,9 @@ namespace CyviRel.VaultApplications.Logging.Sensitivity
                 foreach (var type in filter.GetSupportedTypes())
                 {
                     Logger.Debug($"Removing {filter.GetType().FullName} as sensitivity filter for {type.FullName}");
-                    // Removes the entry for each supported type whatever filter is stored there,
-                    // so a different filter that later took one of these types is removed too.
-                    if (Filters.ContainsKey(type))
+                    // Only an entry that still holds this filter is removed, so a different filter
+                    // that later took one of these types stays registered.
+                    if (Filters.TryGetValue(type, out var registered) && registered == filter)
                         Filters.Remove(type);
                 }
             }
@@ -235,7 +235,8 @@ namespace CyviRel.VaultApplications.Logging.Sensitivity
                 return false;
 
             // An exact registration always wins over any interface registration.
-            filter = Filters.ContainsKey(type) ? Filters[type] : null;
+            lock (_lock)
+                filter = Filters.ContainsKey(type) ? Filters[type] : null;
             if (null != filter)
                 return true;
 

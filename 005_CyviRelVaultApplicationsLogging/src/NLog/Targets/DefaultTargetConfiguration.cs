@@ -87,12 +87,13 @@ namespace CyviRel.VaultApplications.Logging.NLog.Targets
             // The base class builds the NLog target and this method only adjusts it. Anything the
             // base returns that is not a FileTarget, including null, throws here rather than
             // producing a target with no file settings.
-            var target = base.AsNLogTarget() as FileTarget;
+            var built = base.AsNLogTarget();
+            var target = built as FileTarget;
             if (null == target)
                 throw new InvalidOperationException(
                     string.Format(
                         Resources.NLog.Exceptions.FileTargetDidNotReturnCorrectType,
-                        target?.GetType()?.FullName ?? "null"));
+                        built?.GetType()?.FullName ?? "null"));
 
             // Both file names are joined onto the directory resolved at build time, so an
             // environment variable change only takes effect when the target is rebuilt. A blank or
@@ -312,7 +313,7 @@ namespace CyviRel.VaultApplications.Logging.NLog.Targets
                 Label = "$$MFiles_VaultApplication_Logging_NLog_Targets_FileTarget_FileRotationConfiguration_CustomDateFormatString_Label",
                 HelpText = "$$MFiles_VaultApplication_Logging_NLog_Targets_FileTarget_FileRotationConfiguration_CustomDateFormatString_HelpText",
                 Hidden = true,
-                ShowWhen = ".parent{ ._children{ .key == 'ArchiveType' && .value != 'None' } || ._children{ .key == 'ArchiveFilenameFormat' && .value == 'Custom'} }")]
+                ShowWhen = ".parent{ ._children{ .key == 'ArchiveType' && .value != 'None' } && ._children{ .key == 'ArchiveFilenameFormat' && .value == 'Custom'} }")]
             public new string CustomDateFormatString
             {
                 get => base.CustomDateFormatString;

@@ -174,7 +174,8 @@ namespace CyviRel.VaultApplications.Logging.NLog.Targets
         public override global::NLog.Targets.Target AsNLogTarget()
         {
             // Each call builds a fresh EventLogTarget from the current values. MachineName,
-            // Source, Log and EventId are passed through unchanged, even when blank.
+            // Source, Log and EventId are passed through unchanged, even when blank; without an
+            // Advanced section the maximum length and overflow action keep their defaults.
             return new EventLogTarget
             {
                 Name
@@ -190,7 +191,11 @@ namespace CyviRel.VaultApplications.Logging.NLog.Targets
                 Log 
                     = Log,
                 EventId 
-                    = EventId
+                    = EventId,
+                MaxMessageLength
+                    = (int)(Advanced?.MaxMessageLength ?? AdvancedConfiguration.DefaultMaxMessageLength),
+                OnOverflow
+                    = (EventLogTargetOverflowAction)(Advanced?.OverflowAction ?? AdvancedConfiguration.DefaultOverflowAction)
             };
         }
 

@@ -94,7 +94,7 @@ namespace CyviRel.VaultApplications.Logging.NLog.Targets
 			#region ArchiveType
 			/// <inheritdoc />
             [DataMember]
-			[JsonConfEditor(Label = "$$MFiles_VaultApplication_Logging_NLog_Targets_FileTarget_FileRotationConfiguration_ArchiveType_HelpText", HelpText = "$$MFiles_VaultApplication_Logging_NLog_Targets_FileTarget_FileRotationConfiguration_ArchiveType_HelpText", DefaultValue = DefaultArchiveType)]
+			[JsonConfEditor(Label = "$$MFiles_VaultApplication_Logging_NLog_Targets_FileTarget_FileRotationConfiguration_ArchiveType_Label", HelpText = "$$MFiles_VaultApplication_Logging_NLog_Targets_FileTarget_FileRotationConfiguration_ArchiveType_HelpText", DefaultValue = DefaultArchiveType)]
             new public FileArchiveType ArchiveType
 			{
 				get => base.ArchiveType;

@@ -165,7 +165,10 @@ namespace CyviRel.VaultApplications.Logging.NLog.Targets
                                         : GetDefaultArchiveDateFormat(rotation?.ArchiveType ?? FileTargetConfigurationBase.FileArchiveType.Day),
                 MaxArchiveFiles = rotation?.MaximumArchiveFiles ?? 0,
                 MaxArchiveDays = rotation?.MaximumArchiveDays ?? 7,
-                ArchiveAboveSize = rotation?.ArchiveAboveSize ?? -1
+                // The threshold is configured in kilobytes; NLog takes bytes. -1 stays -1 (off).
+                ArchiveAboveSize = (rotation?.ArchiveAboveSize ?? -1) > 0
+                                        ? rotation.ArchiveAboveSize * 1024
+                                        : rotation?.ArchiveAboveSize ?? -1
             };
 
             // The target is returned without being registered; adding it to the logging

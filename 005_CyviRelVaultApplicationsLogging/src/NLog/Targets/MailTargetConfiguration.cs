@@ -23,7 +23,7 @@ namespace CyviRel.VaultApplications.Logging.NLog.Targets
         public override string TypeName => "Mail";
 
         [DataMember( Order = 1000 )]
-        [JsonConfEditor( DefaultValue = DefaultLayout, Label = "$$MFiles_VaultApplication_Logging_NLog_Targets_Subject_Label", HelpText = "$$MFiles_VaultApplication_Logging_NLog_LayoutRenderers_HelpText", Hidden = true, ShowWhen = ".parent._children{.key == 'Enabled' && .value == true }" )]
+        [JsonConfEditor( DefaultValue = DefaultSubject, Label = "$$MFiles_VaultApplication_Logging_NLog_Targets_Subject_Label", HelpText = "$$MFiles_VaultApplication_Logging_NLog_LayoutRenderers_HelpText", Hidden = true, ShowWhen = ".parent._children{.key == 'Enabled' && .value == true }" )]
         public string Subject { get; set; } = DefaultSubject;
 
         [DataMember( Order = 1002, EmitDefaultValue = false )]

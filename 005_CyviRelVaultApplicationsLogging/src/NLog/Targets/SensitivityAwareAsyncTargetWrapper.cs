@@ -37,7 +37,7 @@ namespace CyviRel.VaultApplications.Logging.NLog.Targets
         public SensitivityAwareAsyncTargetWrapper(Target wrappedTarget, Sensitivity.Sensitivity sensitivity, IEnumerable<string> customSensitivityFlags)
           : base()
         {
-            // The wrapper never buffers for itself here; every event is forwarded to this target,
+            // Every event is queued and then written to this target on the wrapper's own thread,
             // so it must exist before any write.
             WrappedTarget = wrappedTarget ?? throw new ArgumentNullException(nameof(wrappedTarget));
 
@@ -101,8 +101,9 @@ namespace CyviRel.VaultApplications.Logging.NLog.Targets
                 }
             }
 
-            // Forwarding happens for every non-null event, whether or not it was reformatted.
-            base.WrappedTarget.WriteAsyncLogEvent(logEvent);
+            // Every non-null event, whether or not it was reformatted, goes to the async queue,
+            // which writes it to the wrapped target.
+            base.Write(logEvent);
         }
     }
 }

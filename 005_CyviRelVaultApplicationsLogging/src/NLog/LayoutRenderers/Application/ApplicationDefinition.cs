@@ -99,7 +99,8 @@ namespace CyviRel.VaultApplications.Logging.NLog.LayoutRenderers.Application
             // Read the XML document at the root note to read the data, which is a proper XML. Could use an XmlDocument object to parse the file
             // if we want to don't just need the class to be serialized.
 
-            data = (ApplicationDefinitionData)new XmlSerializer(typeof(ApplicationDefinitionData), new XmlRootAttribute("application")).Deserialize(new StreamReader(appDefPath ?? appDefFileName));
+            using (var reader = new StreamReader(appDefPath ?? appDefFileName))
+                data = (ApplicationDefinitionData)new XmlSerializer(typeof(ApplicationDefinitionData), new XmlRootAttribute("application")).Deserialize(reader);
         }
         /// <summary>
         /// Built once at type initialisation from the default locations; LoadFromAppDef replaces
