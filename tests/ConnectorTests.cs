@@ -93,8 +93,9 @@ namespace Tests
         [Fact]
         public void AWrongPasswordFailsOpen()
         {
-            var e = Assert.Throws<Exception>(() => connection.Open(Login("wrong-" + ConnectorDatabase.Password)));
+            var e = Assert.Throws<OdbcException>(() => connection.Open(Login("wrong-" + ConnectorDatabase.Password)));
             Assert.Contains("password authentication failed for user \"" + ConnectorDatabase.User + "\"", e.Message);
+            Assert.Throws<OdbcException>(() => connection.Open(Login(ConnectorDatabase.Password + ";")));
         }
 
         [Fact]
@@ -143,6 +144,17 @@ namespace Tests
             file.Content.CopyTo(bytes);
             Assert.Equal(new byte[] { 0x00, 0xff, 0x10 }, bytes.ToArray());
             Assert.Equal("4", file.FileIdentity.Id);
+        }
+
+        [Fact]
+        public void ObjectOperationsAndRenamesGiveTheObjectBack()
+        {
+            var controller = (IObjectController)Open();
+            var ids = new[] { ObjectVersionIdentity.Latest(SqlRow.ObjectType, "2") };
+
+            Assert.Equal("b.txt", controller.CheckOut(ids, false, null).Results.Single().Result.ObjectVersionInfo.Name);
+            Assert.False(controller.VerifyCheckedOut(ids));
+            Assert.Equal("b.txt", controller.RenameObject(ids[0], "renamed.txt", null).ObjectVersionInfo.Name);
         }
 
         [Fact]

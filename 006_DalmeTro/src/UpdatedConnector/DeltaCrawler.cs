@@ -5,7 +5,7 @@ namespace UpdatedConnector
 {
     /// <summary>
     /// Incremental crawling is not supported, so every member throws NotSupportedException,
-    /// including Dispose, which means wrapping an instance in a using block will throw on exit.
+    /// except Dispose, which has nothing to release.
     /// </summary>
     class DeltaCrawler : MarshalByRefObject, IDeltaCrawler
     {
@@ -24,7 +24,6 @@ namespace UpdatedConnector
 
         void IDisposable.Dispose()
         {
-            throw new NotSupportedException();
         }
 
         string ICrawler.GetCurrentPositionAsString()

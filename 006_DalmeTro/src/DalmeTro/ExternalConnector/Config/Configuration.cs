@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.Data.Common;
 using DalmeTro.ExternalConnector.SQLDatabase;
 
 namespace DalmeTro.ExternalConnector.Config
@@ -27,6 +28,20 @@ namespace DalmeTro.ExternalConnector.Config
         public string ConnectionString { get; set; }
 
         public string GetConnectionString() => ConnectionString;
+
+        /// <summary>
+        /// The template with the credentials in place of "{username}" and "{password}", each quoted
+        /// by the connection-string rules of the database type (ODBC unless SQLSERVER), so that a
+        /// ';' or '=' in them stays part of the value.
+        /// </summary>
+        public string GetConnectionString(string userName, string password)
+        {
+            var odbcRules = DataBaseConnection.DatabaseType?.ToUpper() != "SQLSERVER";
+            return GetConnectionString().Replace("{username}", Quote(userName, odbcRules)).Replace("{password}", Quote(password, odbcRules));
+        }
+
+        private static string Quote(string value, bool odbcRules) =>
+            new DbConnectionStringBuilder(odbcRules) { ["v"] = value ?? string.Empty }.ConnectionString.Substring("v=".Length);
     }
 
     public class DataBaseConnectionConfiguration

@@ -78,10 +78,10 @@ namespace DalmeTro.ExternalConnector.SQLDatabase
             switch (Conn.CustomConfiguration.DataBaseConnection.DatabaseType.ToUpper())
             {
                 case "SQLSERVER":
-                    DatabaseConnectionString = Conn.CustomConfiguration.DataBaseConnection.SqlserverAuthenticationType.ToUpper() == "SQLSERVER" ? Conn.CustomConfiguration.GetConnectionString().Replace("{username}", UserName).Replace("{password}", Password) : Conn.CustomConfiguration.GetConnectionString();
+                    DatabaseConnectionString = Conn.CustomConfiguration.DataBaseConnection.SqlserverAuthenticationType.ToUpper() == "SQLSERVER" ? Conn.CustomConfiguration.GetConnectionString(UserName, Password) : Conn.CustomConfiguration.GetConnectionString();
                     break;
                 case "ORACLE":
-                    DatabaseConnectionString = Conn.CustomConfiguration.GetConnectionString().Replace("{username}", UserName).Replace("{password}", Password);
+                    DatabaseConnectionString = Conn.CustomConfiguration.GetConnectionString(UserName, Password);
                     break;
             }
 
@@ -105,9 +105,9 @@ namespace DalmeTro.ExternalConnector.SQLDatabase
                     return new SQLRepositorySession(Configuration, sessionInformation, UserName, Password);
                 }
             }
-            catch (Exception ex)
+            catch (Exception)
             {
-                throw new Exception(ex.Message);
+                throw;
             }
             }
     }

@@ -72,8 +72,8 @@ namespace DalmeTro.ExternalConnector.SQLDatabase
             this.DataBaseType = repositoryConfiguration.CustomConfiguration.DataBaseConnection.DatabaseType;
            
             // The "{username}" and "{password}" placeholders in the configured connection string
-            // are replaced with the credentials passed in.
-            this.ConnectionString = repositoryConfiguration.CustomConfiguration.GetConnectionString().Replace("{username}", UserName).Replace("{password}",Password);
+            // are replaced with the credentials passed in, quoted as connection-string values.
+            this.ConnectionString = repositoryConfiguration.CustomConfiguration.GetConnectionString(UserName, Password);
             this.FileContentColumn = repositoryConfiguration.CustomConfiguration.FileDataTable.FileContentColumn;
             this.IdColumn = repositoryConfiguration.CustomConfiguration.FileDataTable.IdColumn;
             this.NameColumn = repositoryConfiguration.CustomConfiguration.FileDataTable.NameColumn;
@@ -145,9 +145,11 @@ namespace DalmeTro.ExternalConnector.SQLDatabase
         public SqlRow GetFile(string objectId)
         {
             SqlRow row = null;
-            // A file is only returned for SQL Server. For any other database type this method
-            // returns null without querying.
-            if (this.DataBaseType.ToUpper() == "SQLSERVER")
+            // SQL Server is queried here and ORACLE through GetOraFile (ODBC). For any other
+            // database type this method returns null without querying.
+            if (this.DataBaseType.ToUpper() == "ORACLE")
+                row = GetOraFile(objectId);
+            else if (this.DataBaseType.ToUpper() == "SQLSERVER")
             {
                 using (var conn = new SqlConnection(this.ConnectionString))
                 {
@@ -542,10 +544,9 @@ namespace DalmeTro.ExternalConnector.SQLDatabase
                 }
                 return true;
             }
-            catch (Exception ex)
+            catch (Exception)
             {
-                // Rethrowing this way resets the exception's stack trace to this line.
-                throw ex;
+                throw;
             }
         }
         /// <summary>
@@ -578,9 +579,9 @@ namespace DalmeTro.ExternalConnector.SQLDatabase
                         cmd.CommandText = sql;
                         cmd.Parameters.AddWithValue("@ObjectId", objectId);
                         SqlDataReader r = cmd.ExecuteReader();
-                        // The result of Read is not checked. When the id does not exist, GetStream
-                        // fails instead of a NotFoundException being raised.
-                        r.Read();
+                        // When the id does not exist, NotFoundException is raised, as in GetFile.
+                        if (!r.Read())
+                            throw new NotFoundException("The file with ID " + objectId + " was not found.");
                         Stream s = r.GetStream(0);
                         s.CopyTo(ms);
                         // The stream is rewound so the caller reads the content from the start.
@@ -614,7 +615,8 @@ namespace DalmeTro.ExternalConnector.SQLDatabase
                         cmd.CommandText = sql;
                         cmd.Parameters.AddWithValue("ObjectId", objectId);
                         OdbcDataReader r = cmd.ExecuteReader();
-                        r.Read();
+                        if (!r.Read())
+                            throw new NotFoundException("The file with ID " + objectId + " was not found.");
                         Stream s = r.GetStream(0);
                         s.CopyTo(ms);
                         ms.Seek(0, SeekOrigin.Begin);
@@ -707,9 +709,8 @@ namespace DalmeTro.ExternalConnector.SQLDatabase
                         col = RepositoryConfiguration.CustomConfiguration.HierarchyFolderMapping[i - 1].DefaultNull;
                         select += i == 1 ? " WHERE " : " AND ";
                         // A segment equal to the level's DefaultNull text stands for a NULL
-                        // column, so it is matched with IS NULL rather than by value. The segment
-                        // is compared after its single quotes are doubled.
-                        if (col == hierarchy[i].Replace(@"'", @"''"))
+                        // column, so it is matched with IS NULL rather than by value.
+                        if (col == hierarchy[i])
                             select += string.Format("{0} IS NULL", colHeader);
                         else
                         {
@@ -833,7 +834,7 @@ namespace DalmeTro.ExternalConnector.SQLDatabase
                         SqlColumn colHeader = new SqlColumn(RepositoryConfiguration.CustomConfiguration.HierarchyFolderMapping[i - 1].ColumnName);
                         string defaultNullValue = RepositoryConfiguration.CustomConfiguration.HierarchyFolderMapping[i - 1].DefaultNull;
                         select += i == 1 ? " WHERE " : " AND ";
-                        if (defaultNullValue == hierarchy[i].Replace(@"'", @"''"))
+                        if (defaultNullValue == hierarchy[i])
                             select += string.Format("{0} IS NULL", colHeader);
                         else
                         {
