@@ -14,7 +14,7 @@ namespace Evsaria
         {
             //Set up the encryption objects
             byte[] key;
-            byte[] keyArray;
+            byte[] resultArray;
             const string strKey = "<ENCRYPTION_KEY>";
             byte[] toEncryptArray = Encoding.UTF8.GetBytes(toEncrypt);
             
@@ -29,10 +29,10 @@ namespace Evsaria
             tDESAlgorithm.Padding = PaddingMode.PKCS7;
 
             ICryptoTransform cTransform = tDESAlgorithm.CreateEncryptor();
-            keyArray = cTransform.TransformFinalBlock(toEncryptArray, 0, toEncryptArray.Length);
+            resultArray = cTransform.TransformFinalBlock(toEncryptArray, 0, toEncryptArray.Length);
             tDESAlgorithm.Clear();
            
-            encryptedText = Convert.ToBase64String(keyArray, 0, keyArray.Length);
+            encryptedText = Convert.ToBase64String(resultArray, 0, resultArray.Length);
         }
         
         [SqlProcedure]
@@ -40,7 +40,7 @@ namespace Evsaria
         {
             //Set up the decryption objects
             byte[] key;
-            byte[] keyArray;
+            byte[] resultArray;
             byte[] toDecryptArray = Convert.FromBase64String(cipherString);
             const string strKey = "<ENCRYPTION_KEY>";
 
@@ -55,10 +55,10 @@ namespace Evsaria
             tDESAlgorithm.Padding = PaddingMode.PKCS7;
 
             ICryptoTransform cTransform = tDESAlgorithm.CreateDecryptor();
-            keyArray = cTransform.TransformFinalBlock(toDecryptArray, 0, toDecryptArray.Length);
+            resultArray = cTransform.TransformFinalBlock(toDecryptArray, 0, toDecryptArray.Length);
             tDESAlgorithm.Clear();
 
-            decryptedText = Encoding.UTF8.GetString(keyArray);
+            decryptedText = Encoding.UTF8.GetString(resultArray);
         }
     }
 }
