@@ -148,18 +148,18 @@ namespace CyviRel.VAF.CloudHelpers
 
         public virtual string GetDashboardContent(IConfigurationRequestContext context)
         {
-            var dshBoard = new StatusDashboard();
+            var dashboard = new StatusDashboard();
 
             // The DomainCommandID must match a command ID returned by GetCommands, here
             // "ExecuteOnClick", or the button has nothing to run.
-            dshBoard.Contents.Add(new DashboardDomainCommand()
+            dashboard.Contents.Add(new DashboardDomainCommand()
             {
                 Style = DashboardCommandStyle.Primary,
                 Title = "my button",
                 DomainCommandID = "ExecuteOnClick"
             });
 
-            return dshBoard.ToString();
+            return dashboard.ToString();
         }
 
         /// <summary>
@@ -239,8 +239,7 @@ namespace CyviRel.VAF.CloudHelpers
         public virtual DomainStatusSummary GetStatusSummary(IConfigurationRequestContext context) {
             // The status is fixed as Warning, with placeholder text, whatever the configuration
             // contains.
-            var x = new DomainStatusSummary { Description = "Description", Label = "Test", Status = DomainStatus.Warning };
-            return x;
+            return new DomainStatusSummary { Description = "Description", Label = "Test", Status = DomainStatus.Warning };
         }
 
         public virtual IEnumerable<CustomDomainCommand> GetCommands(IConfigurationRequestContext context) {
@@ -261,14 +260,14 @@ namespace CyviRel.VAF.CloudHelpers
             commands.Add(refreshCommand);
             // This command has no Locations, so it is reached only through the dashboard button
             // that refers to its ID.
-            var cmd1 = new CustomDomainCommand
+            var executeOnClickCommand = new CustomDomainCommand
             {
                 ID = "ExecuteOnClick",
                 Execute = (ctx, clientOps) => {
                     clientOps.ShowMessage("hello world");
                 }
             };
-            commands.Add(cmd1);
+            commands.Add(executeOnClickCommand);
 
             return commands;
         }
