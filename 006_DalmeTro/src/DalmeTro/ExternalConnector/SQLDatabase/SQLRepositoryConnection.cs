@@ -72,29 +72,28 @@ namespace DalmeTro.ExternalConnector.SQLDatabase
         {
             var UserName = sessionInformation.AuthenticationData.Data["username"];
             var Password = sessionInformation.AuthenticationData.Data["password"];
-            var Conn = Configuration;
             string DatabaseConnectionString = string.Empty;
 
-            switch (Conn.CustomConfiguration.DataBaseConnection.DatabaseType.ToUpper())
+            switch (Configuration.CustomConfiguration.DataBaseConnection.DatabaseType.ToUpper())
             {
                 case "SQLSERVER":
-                    DatabaseConnectionString = Conn.CustomConfiguration.DataBaseConnection.SqlserverAuthenticationType.ToUpper() == "SQLSERVER" ? Conn.CustomConfiguration.GetConnectionString(UserName, Password) : Conn.CustomConfiguration.GetConnectionString();
+                    DatabaseConnectionString = Configuration.CustomConfiguration.DataBaseConnection.SqlserverAuthenticationType.ToUpper() == "SQLSERVER" ? Configuration.CustomConfiguration.GetConnectionString(UserName, Password) : Configuration.CustomConfiguration.GetConnectionString();
                     break;
                 case "ORACLE":
-                    DatabaseConnectionString = Conn.CustomConfiguration.GetConnectionString(UserName, Password);
+                    DatabaseConnectionString = Configuration.CustomConfiguration.GetConnectionString(UserName, Password);
                     break;
             }
 
 
             try
             {
-                if (Conn.CustomConfiguration.DataBaseConnection.DatabaseType.ToUpper() == "SQLSERVER")
+                if (Configuration.CustomConfiguration.DataBaseConnection.DatabaseType.ToUpper() == "SQLSERVER")
                 {
-                    SqlConnect sqlJobConnect = new SqlConnect();
-                   sqlJobConnect.Connect(DatabaseConnectionString);
+                    SqlConnect sqlServerConnection = new SqlConnect();
+                   sqlServerConnection.Connect(DatabaseConnectionString);
                     return new SQLRepositorySession(Configuration, sessionInformation, UserName, Password);
                 }
-                else if (Conn.CustomConfiguration.DataBaseConnection.DatabaseType.ToUpper() == "ORACLE")
+                else if (Configuration.CustomConfiguration.DataBaseConnection.DatabaseType.ToUpper() == "ORACLE")
                 {
                     OraConnect oracleConnection = new OraConnect();
                     oracleConnection.Connect(DatabaseConnectionString);

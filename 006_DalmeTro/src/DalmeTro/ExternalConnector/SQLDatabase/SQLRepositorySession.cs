@@ -148,17 +148,17 @@ namespace DalmeTro.ExternalConnector.SQLDatabase
             foreach (var folderId in folderIds)
             {
                 var folderData = new FolderData(folderId);
-                if (request.FolderInfo.Usage != 0)
+                if (request.FolderInfo.Usage != RequestPartUsage.NotPresent)
                 {
                     folderData.FolderInfo = Repository.GetFolderInfo(folderId);
                 }
 
-                if (request.Permissions.Usage != 0)
+                if (request.Permissions.Usage != RequestPartUsage.NotPresent)
                 {
                     folderData.Permissions = new CyviRel.Extensibility.ExternalRepositories.FolderPermissionsCollection();
                 }
 
-                if (request.ObjectData.Usage != 0)
+                if (request.ObjectData.Usage != RequestPartUsage.NotPresent)
                 {
                 }
 

@@ -537,7 +537,7 @@ namespace DalmeTro.ExternalConnector.SQLDatabase
                             cmd.Parameters.Add("@Action", System.Data.SqlDbType.NVarChar).Value = action;
                             // The time is the server's local time, not UTC.
                             cmd.Parameters.Add("@MDate", System.Data.SqlDbType.DateTime).Value = DateTime.Now;
-                            int i = cmd.ExecuteNonQuery();
+                            cmd.ExecuteNonQuery();
                         }
                         conn.Close();
                     }
