@@ -17,7 +17,7 @@ namespace CyviRel.VaultApplications.Logging
         public static ILogger GetLogger(Type type, ILoggingContext context)
         {
             var logger = new VaultApplicationLogger(global::NLog.LogManager.GetLogger(type.FullName));
-            return context is null ? (ILogger)logger : context.CloneTo(logger);
+            return context is null ? logger : context.CloneTo(logger);
         }
     }
 

@@ -91,9 +91,9 @@ namespace CyviRel.VaultApplications.Logging.Configuration
         /// </summary>
         public bool ShouldSerializeMinimumLogLevel()
         {
-            // This literal must match DefaultMinimumLogLevel. An omitted value is restored by the
-            // property initializer, so Warn round-trips without being written.
-            return this.MinimumLogLevel != LogLevel.Warn;
+            // An omitted value is restored by the property initializer, so the default
+            // round-trips without being written.
+            return this.MinimumLogLevel != DefaultMinimumLogLevel;
         }
 
         /// <summary>
@@ -101,9 +101,9 @@ namespace CyviRel.VaultApplications.Logging.Configuration
         /// </summary>
         public bool ShouldSerializeMaximumLogLevel()
         {
-            // This literal must match DefaultMaximumLogLevel. An omitted value is restored by the
-            // property initializer, so Fatal round-trips without being written.
-            return this.MaximumLogLevel != LogLevel.Fatal;
+            // An omitted value is restored by the property initializer, so the default
+            // round-trips without being written.
+            return this.MaximumLogLevel != DefaultMaximumLogLevel;
         }
 
         /// <summary>

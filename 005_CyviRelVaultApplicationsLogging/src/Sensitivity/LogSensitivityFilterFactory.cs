@@ -14,7 +14,7 @@ namespace CyviRel.VaultApplications.Logging.Sensitivity
         /// <summary>
         /// The logger for this factory.
         /// </summary>
-        private ILogger Logger { get; } = LogManager.GetLogger(typeof(LogSensitivityFilterFactory), (ILoggingContext)null);
+        private ILogger Logger { get; } = LogManager.GetLogger(typeof(LogSensitivityFilterFactory), null);
 
         /// <summary>
         /// The registered filters, keyed by the type that they filter.
@@ -319,7 +319,7 @@ namespace CyviRel.VaultApplications.Logging.Sensitivity
             /// <summary>
             /// The logger for this factory.
             /// </summary>
-            private ILogger Logger { get; } = LogManager.GetLogger(typeof(DefaultLogSensitivityFilterFactory), (ILoggingContext)null);
+            private ILogger Logger { get; } = LogManager.GetLogger(typeof(DefaultLogSensitivityFilterFactory), null);
 
             /// <summary>
             /// Holds assembly full names rather than Assembly objects, so the same assembly loaded

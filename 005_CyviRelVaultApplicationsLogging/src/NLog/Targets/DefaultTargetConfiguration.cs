@@ -105,7 +105,7 @@ namespace CyviRel.VaultApplications.Logging.NLog.Targets
             // pattern in the same directory as the live file. Every FileRotation setting below is
             // read with ?. for the same reason, so a null rotation section yields the constant
             // defaults.
-            target.ArchiveFileName = Path.Combine(GetDefaultTargetLoggingDirectory(), !string.IsNullOrWhiteSpace(FileRotation?.FileName) ? FileRotation.FileName : "{#}.log");
+            target.ArchiveFileName = Path.Combine(GetDefaultTargetLoggingDirectory(), !string.IsNullOrWhiteSpace(FileRotation?.FileName) ? FileRotation.FileName : FileRotationConfiguration.DefaultArchiveFileName);
             // With no Advanced section the file stays open and concurrent writes are off. These
             // match the editor defaults declared on AdvancedConfiguration.
             target.KeepFileOpen = Advanced?.KeepFileOpen ?? true;
@@ -243,7 +243,7 @@ namespace CyviRel.VaultApplications.Logging.NLog.Targets
             [JsonConfIntegerEditor(
                 Label = "$$MFiles_VaultApplication_Logging_NLog_Targets_FileTarget_FileRotationConfiguration_ArchiveAboveSize_Label",
                 HelpText = "$$MFiles_VaultApplication_Logging_NLog_Targets_FileTarget_FileRotationConfiguration_ArchiveAboveSize_HelpText",
-                DefaultValue = (long)DefaultArchiveAboveSize,
+                DefaultValue = DefaultArchiveAboveSize,
                 Min = 0,
                 Hidden = false,
                 HideWhen = ShowOnlyWhenArchiveTypeIsSet)]
@@ -262,7 +262,7 @@ namespace CyviRel.VaultApplications.Logging.NLog.Targets
             [JsonConfEditor(
                 Label = "$$MFiles_VaultApplication_Logging_NLog_Targets_FileTarget_FileRotationConfiguration_FileName_Label",
                 HelpText = "$$MFiles_VaultApplication_Logging_NLog_Targets_FileTarget_FileRotationConfiguration_FileName_HelpText",
-                DefaultValue = "{#}.log",
+                DefaultValue = DefaultArchiveFileName,
                 Hidden = false,
                 HideWhen = ShowOnlyWhenArchiveTypeIsSet)]
             public new string FileName

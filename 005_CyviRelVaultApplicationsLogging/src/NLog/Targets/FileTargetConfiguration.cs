@@ -116,7 +116,7 @@ namespace CyviRel.VaultApplications.Logging.NLog.Targets
 			#region ArchiveAboveSize
 			/// <inheritdoc />
 			[DataMember]
-			[JsonConfIntegerEditor(Label = "$$MFiles_VaultApplication_Logging_NLog_Targets_FileTarget_FileRotationConfiguration_ArchiveAboveSize_Label", HelpText = "$$MFiles_VaultApplication_Logging_NLog_Targets_FileTarget_FileRotationConfiguration_ArchiveAboveSize_HelpText", DefaultValue = -1L, Min = -1, Hidden = false, HideWhen = HideWhenArchiveTypeIsNotSet)]
+			[JsonConfIntegerEditor(Label = "$$MFiles_VaultApplication_Logging_NLog_Targets_FileTarget_FileRotationConfiguration_ArchiveAboveSize_Label", HelpText = "$$MFiles_VaultApplication_Logging_NLog_Targets_FileTarget_FileRotationConfiguration_ArchiveAboveSize_HelpText", DefaultValue = DefaultArchiveAboveSize, Min = -1, Hidden = false, HideWhen = HideWhenArchiveTypeIsNotSet)]
             new public long ArchiveAboveSize
 			{
 				get => base.ArchiveAboveSize;
@@ -130,7 +130,7 @@ namespace CyviRel.VaultApplications.Logging.NLog.Targets
 			{
 				// -1 is both the editor default and its minimum. That makes -1 the one value that
 				// is never written. Any other value, 0 included, is saved.
-				return (this.ArchiveAboveSize != -1L);
+				return (this.ArchiveAboveSize != DefaultArchiveAboveSize);
 			}
 			#endregion
 
@@ -148,7 +148,7 @@ namespace CyviRel.VaultApplications.Logging.NLog.Targets
 			#region FileName
 			/// <inheritdoc />
 			[DataMember]
-			[JsonConfEditor(Label = "$$MFiles_VaultApplication_Logging_NLog_Targets_FileTarget_FileRotationConfiguration_FileName_Label", HelpText = "$$MFiles_VaultApplication_Logging_NLog_Targets_FileTarget_FileRotationConfiguration_FileName_HelpText", DefaultValue = "{#}.log", Hidden = false, HideWhen = HideWhenArchiveTypeIsNotSet)]
+			[JsonConfEditor(Label = "$$MFiles_VaultApplication_Logging_NLog_Targets_FileTarget_FileRotationConfiguration_FileName_Label", HelpText = "$$MFiles_VaultApplication_Logging_NLog_Targets_FileTarget_FileRotationConfiguration_FileName_HelpText", DefaultValue = DefaultArchiveFileName, Hidden = false, HideWhen = HideWhenArchiveTypeIsNotSet)]
             new public string FileName
 			{
 				get => base.FileName;
@@ -156,10 +156,8 @@ namespace CyviRel.VaultApplications.Logging.NLog.Targets
 			}
 
             /// <summary>
-            /// Compares against DefaultArchiveFileName, not the literal "{#}.log" in the editor
-            /// attribute. If the two ever differ, the editor shows one default while saving decides
-            /// "unchanged" by the other. The read goes through base.FileName, which is the same
-            /// value the property exposes.
+            /// Compares against DefaultArchiveFileName, the default the editor shows. The read goes
+            /// through base.FileName, which is the same value the property exposes.
             /// </summary>
             public override bool ShouldSerializeFileName() => 
                 base.FileName != DefaultArchiveFileName;
@@ -209,7 +207,7 @@ namespace CyviRel.VaultApplications.Logging.NLog.Targets
 			#region MaximumArchiveFiles
 			/// <inheritdoc />
 			[DataMember]
-			[JsonConfIntegerEditor(Label = "$$MFiles_VaultApplication_Logging_NLog_Targets_FileTarget_FileRotationConfiguration_MaxArchiveFiles_Label", HelpText = "$$MFiles_VaultApplication_Logging_NLog_Targets_FileTarget_FileRotationConfiguration_MaxArchiveFiles_HelpText", DefaultValue = 0, Min = 0, Hidden = false, HideWhen = HideWhenArchiveTypeIsNotSet)]
+			[JsonConfIntegerEditor(Label = "$$MFiles_VaultApplication_Logging_NLog_Targets_FileTarget_FileRotationConfiguration_MaxArchiveFiles_Label", HelpText = "$$MFiles_VaultApplication_Logging_NLog_Targets_FileTarget_FileRotationConfiguration_MaxArchiveFiles_HelpText", DefaultValue = DefaultMaximumArchiveFiles, Min = 0, Hidden = false, HideWhen = HideWhenArchiveTypeIsNotSet)]
             new public int MaximumArchiveFiles
 			{
 				get => base.MaximumArchiveFiles;
@@ -223,14 +221,14 @@ namespace CyviRel.VaultApplications.Logging.NLog.Targets
 			{
 				// 0 is the editor default and minimum, so it is left out of the saved JSON. Any
 				// positive count is written.
-				return this.MaximumArchiveFiles != 0;
+				return this.MaximumArchiveFiles != DefaultMaximumArchiveFiles;
 			}
 			#endregion
 
 			#region MaximumArchiveDays
 			/// <inheritdoc />
 			[DataMember]
-			[JsonConfIntegerEditor(Label = "$$MFiles_VaultApplication_Logging_NLog_Targets_FileTarget_FileRotationConfiguration_MaxArchiveDays_Label", HelpText = "$$MFiles_VaultApplication_Logging_NLog_Targets_FileTarget_FileRotationConfiguration_MaxArchiveDays_HelpText", DefaultValue = 7, Min = 0, Hidden = false, HideWhen = HideWhenArchiveTypeIsNotSet)]
+			[JsonConfIntegerEditor(Label = "$$MFiles_VaultApplication_Logging_NLog_Targets_FileTarget_FileRotationConfiguration_MaxArchiveDays_Label", HelpText = "$$MFiles_VaultApplication_Logging_NLog_Targets_FileTarget_FileRotationConfiguration_MaxArchiveDays_HelpText", DefaultValue = DefaultMaximumArchiveDays, Min = 0, Hidden = false, HideWhen = HideWhenArchiveTypeIsNotSet)]
             new public int MaximumArchiveDays
 			{
 				get => base.MaximumArchiveDays;
@@ -242,9 +240,8 @@ namespace CyviRel.VaultApplications.Logging.NLog.Targets
 			/// </summary>
 			public override bool ShouldSerializeMaximumArchiveDays()
 			{
-				// 7 must match DefaultValue = 7 on the attribute above. If only one of them
-				// changes, an unchanged 7 gets saved, or a stored value gets dropped.
-				return this.MaximumArchiveDays != 7;
+				// The default shown by the editor is left out of the saved JSON.
+				return this.MaximumArchiveDays != DefaultMaximumArchiveDays;
 			}
 			#endregion
 
@@ -258,7 +255,7 @@ namespace CyviRel.VaultApplications.Logging.NLog.Targets
 		#region FolderName
 		/// <inheritdoc />
 		[DataMember(Order = 1000)]
-		[JsonConfEditor(DefaultValue = "${tempdir}/logs/${vault-guid}/${application-guid}/${server-guid}", Label = "$$MFiles_VaultApplication_Logging_NLog_Targets_FileTarget_FolderName_Label", HelpText = "$$MFiles_VaultApplication_Logging_NLog_LayoutRenderers_HelpText", Hidden = true, ShowWhen = ".parent._children{.key == 'Enabled' && .value == true }")]
+		[JsonConfEditor(DefaultValue = DefaultFolderName, Label = "$$MFiles_VaultApplication_Logging_NLog_Targets_FileTarget_FolderName_Label", HelpText = "$$MFiles_VaultApplication_Logging_NLog_LayoutRenderers_HelpText", Hidden = true, ShowWhen = ".parent._children{.key == 'Enabled' && .value == true }")]
         [Security(ViewBy = SecurityAttribute.UserLevel.VaultAdmin, ChangeBy = SecurityAttribute.UserLevel.VaultAdmin)]
         new public string FolderName
 		{
@@ -271,9 +268,8 @@ namespace CyviRel.VaultApplications.Logging.NLog.Targets
 		/// </summary>
 		public override bool ShouldSerializeFolderName()
         {
-            // FolderName is saved only when it differs from DefaultFolderName. The editor
-            // attribute shows its own literal default, which has to be kept equal to that constant
-            // for the rule to hold.
+            // FolderName is saved only when it differs from DefaultFolderName, the default the
+            // editor shows.
             return this.FolderName != DefaultFolderName;
         }
         #endregion
@@ -281,7 +277,7 @@ namespace CyviRel.VaultApplications.Logging.NLog.Targets
         #region FileName
         /// <inheritdoc />
         [DataMember(Order = 1001)]
-		[JsonConfEditor(DefaultValue = "current.log", Label = "$$MFiles_VaultApplication_Logging_NLog_Targets_FileTarget_FileName_Label", HelpText = "$$MFiles_VaultApplication_Logging_NLog_LayoutRenderers_HelpText", Hidden = true, ShowWhen = ".parent._children{.key == 'Enabled' && .value == true }")]
+		[JsonConfEditor(DefaultValue = DefaultFileName, Label = "$$MFiles_VaultApplication_Logging_NLog_Targets_FileTarget_FileName_Label", HelpText = "$$MFiles_VaultApplication_Logging_NLog_LayoutRenderers_HelpText", Hidden = true, ShowWhen = ".parent._children{.key == 'Enabled' && .value == true }")]
         [Security(ViewBy = SecurityAttribute.UserLevel.VaultAdmin, ChangeBy = SecurityAttribute.UserLevel.VaultAdmin)]
         new public string FileName
 		{
@@ -294,8 +290,8 @@ namespace CyviRel.VaultApplications.Logging.NLog.Targets
 		/// </summary>
 		public override bool ShouldSerializeFileName()
         {
-            // Same rule as FolderName: the comparison is with DefaultFileName, while the editor
-            // shows "current.log".
+            // Same rule as FolderName: the comparison is with DefaultFileName, the default the
+            // editor shows.
             return this.FileName != DefaultFileName;
         }
         #endregion

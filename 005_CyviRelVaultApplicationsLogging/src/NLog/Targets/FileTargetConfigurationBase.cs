@@ -15,7 +15,7 @@ namespace CyviRel.VaultApplications.Logging.NLog.Targets
     /// </summary>
     /// <typeparam name="TAdvanced">The type of the advanced configuration.</typeparam>
     /// <typeparam name="TFileRotation">The type of the file rotation configuration.</typeparam>
-    /// <seealso cref="MFiles.VaultApplications.Logging.NLog.NLogLogTargetConfigurationBase" />
+    /// <seealso cref="CyviRel.VaultApplications.Logging.NLog.NLogLogTargetConfigurationBase" />
     [DataContract]
     public abstract class FileTargetConfigurationBase<TAdvanced, TFileRotation>
         : FileTargetConfigurationBase
@@ -157,18 +157,18 @@ namespace CyviRel.VaultApplications.Logging.NLog.Targets
                     (!string.IsNullOrWhiteSpace(rotation?.FolderName))
                          ? rotation?.FolderName
                          : this.FolderName ?? DefaultFolderName,
-                    rotation?.FileName ?? FileRotationConfiguration.DefaultArchiveFileName).ToString(),
+                    rotation?.FileName ?? FileRotationConfiguration.DefaultArchiveFileName),
                 ArchiveNumbering = (rotation?.Numbering ?? FileRotationConfiguration.DefaultNumberingType).ToNLogNumberingMode(),
                 ArchiveDateFormat = ((rotation?.ArchiveFilenameFormat ?? FileTargetConfigurationBase.ArchiveFilenameFormat.Default) != FileTargetConfigurationBase.ArchiveFilenameFormat.Default &&
                                      ! string.IsNullOrWhiteSpace(rotation?.CustomDateFormatString))
                                         ? rotation?.CustomDateFormatString
                                         : GetDefaultArchiveDateFormat(rotation?.ArchiveType ?? FileTargetConfigurationBase.FileArchiveType.Day),
-                MaxArchiveFiles = rotation?.MaximumArchiveFiles ?? 0,
-                MaxArchiveDays = rotation?.MaximumArchiveDays ?? 7,
+                MaxArchiveFiles = rotation?.MaximumArchiveFiles ?? FileRotationConfiguration.DefaultMaximumArchiveFiles,
+                MaxArchiveDays = rotation?.MaximumArchiveDays ?? FileRotationConfiguration.DefaultMaximumArchiveDays,
                 // The threshold is configured in kilobytes; NLog takes bytes. -1 stays -1 (off).
-                ArchiveAboveSize = (rotation?.ArchiveAboveSize ?? -1) > 0
+                ArchiveAboveSize = (rotation?.ArchiveAboveSize ?? FileRotationConfiguration.DefaultArchiveAboveSize) > 0
                                         ? rotation.ArchiveAboveSize * 1024
-                                        : rotation?.ArchiveAboveSize ?? -1
+                                        : rotation?.ArchiveAboveSize ?? FileRotationConfiguration.DefaultArchiveAboveSize
             };
 
             // The target is returned without being registered; adding it to the logging
@@ -249,7 +249,7 @@ namespace CyviRel.VaultApplications.Logging.NLog.Targets
             // of the path check is therefore recorded in this flag and reported after the try
             // block. Removing the flag and yielding from inside the try would stop the iterator
             // from compiling.
-            bool fi = false;
+            bool folderNameInvalid = false;
             // Only the constructor call belongs inside the try block, so that any exception it
             // throws marks the folder as invalid.
             try
@@ -265,10 +265,10 @@ namespace CyviRel.VaultApplications.Logging.NLog.Targets
                 // Any exception from the constructor counts as an invalid folder. A blank or null
                 // name that was already reported above throws here as well, so the administrator
                 // may see both findings for it.
-                fi = true;
+                folderNameInvalid = true;
             }
             // The finding is reported here, outside the try block, once the check has finished.
-            if (fi)
+            if (folderNameInvalid)
                 yield return new ValidationFinding(
                         ValidationFindingType.Error,
                         GetType().FullName + $".{nameof(FolderName)}",

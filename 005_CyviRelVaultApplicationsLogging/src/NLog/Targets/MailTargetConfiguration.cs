@@ -118,11 +118,11 @@ namespace CyviRel.VaultApplications.Logging.NLog.Targets
                 ReplaceNewlineWithBrTagInHtml = this.Advanced?.ReplaceNewlineWithBrTagInHtml ?? false,
                 SmtpAuthentication = this.Smtp?.AuthenticationMode ?? global::NLog.Targets.SmtpAuthenticationMode.None,
                 SmtpPassword = this.Smtp?.Credentials?.Password,
-                SmtpPort = this.Smtp?.Port ?? 587,
+                SmtpPort = this.Smtp?.Port ?? SmtpConfiguration.DefaultPort,
                 SmtpServer = this.Smtp?.ServerAddress,
                 SmtpUserName = this.Smtp?.Credentials?.AccountName,
                 Subject = this.Subject ?? DefaultSubject,
-                To = string.Join( ";", this.To?.Select( a => a.Address ) ?? new string[0] ) ?? null
+                To = string.Join( ";", this.To?.Select( a => a.Address ) ?? new string[0] )
             };
         }
 

@@ -100,7 +100,7 @@ namespace CyviRel.VaultApplications.Logging.NLog.LayoutRenderers.Application
             // if we want to don't just need the class to be serialized.
 
             using (var reader = new StreamReader(appDefPath ?? appDefFileName))
-                data = (ApplicationDefinitionData)new XmlSerializer(typeof(ApplicationDefinitionData), new XmlRootAttribute("application")).Deserialize(reader);
+                data = (ApplicationDefinitionData)new XmlSerializer(typeof(ApplicationDefinitionData), new XmlRootAttribute(ApplicationDefinitionData.ElementNames.Root)).Deserialize(reader);
         }
         /// <summary>
         /// Built once at type initialisation from the default locations; LoadFromAppDef replaces
@@ -211,21 +211,21 @@ namespace CyviRel.VaultApplications.Logging.NLog.LayoutRenderers.Application
                     // is nested elements rather than text.
                     if (name == ElementNames.ExtensionObjects)
                     {
-                        var esubreader = reader.ReadSubtree();
+                        var extensionObjectsReader = reader.ReadSubtree();
 
                         // Only the first extension object's name is taken; any further extension
                         // objects are ignored.
-                        if (esubreader.ReadToFollowing(ElementNames.ExtensionObject))
+                        if (extensionObjectsReader.ReadToFollowing(ElementNames.ExtensionObject))
                         {
-                            if (esubreader.ReadToFollowing(ElementNames.ExtensionObjectName) && esubreader.Read())
+                            if (extensionObjectsReader.ReadToFollowing(ElementNames.ExtensionObjectName) && extensionObjectsReader.Read())
                             {
-                                EventHandlerExtensionObjectName = esubreader.Value;
+                                EventHandlerExtensionObjectName = extensionObjectsReader.Value;
                             }
                         }
 
                         // Closing the subtree reader leaves the outer reader after the
                         // extension-objects element, so the loop carries on with the next sibling.
-                        esubreader.Close();
+                        extensionObjectsReader.Close();
                         continue;
                     }
 
@@ -240,23 +240,23 @@ namespace CyviRel.VaultApplications.Logging.NLog.LayoutRenderers.Application
                     {
                         // Parse throws on a malformed GUID or version, which stops deserialising
                         // the whole file.
-                        case "guid": Guid = System.Guid.Parse(reader.Value); break;
+                        case ElementNames.Guid: Guid = System.Guid.Parse(reader.Value); break;
 
-                        case "name": Name = reader.Value; break;
+                        case ElementNames.Name: Name = reader.Value; break;
 
-                        case "version": Version = new Version(reader.Value); break;
+                        case ElementNames.Version: Version = new Version(reader.Value); break;
 
-                        case "description": Description = reader.Value; break;
+                        case ElementNames.Description: Description = reader.Value; break;
 
-                        case "publisher": Publisher = reader.Value; break;
+                        case ElementNames.Publisher: Publisher = reader.Value; break;
 
-                        case "copyright": Copyright = reader.Value; break;
+                        case ElementNames.Copyright: Copyright = reader.Value; break;
 
-                        case "required-mfiles-version": RequiredMFilesVersion = new Version(reader.Value); break;
+                        case ElementNames.RequiredMFilesVersion: RequiredMFilesVersion = new Version(reader.Value); break;
 
-                        case "master-application-guid": MasterApplicationGuid = System.Guid.Parse(reader.Value); break;
+                        case ElementNames.MasterApplicationGuid: MasterApplicationGuid = System.Guid.Parse(reader.Value); break;
 
-                        case "extension-objects":
+                        case ElementNames.ExtensionObjects:
 
                             var subReader = reader.ReadSubtree();
                             if (subReader.ReadToFollowing(ElementNames.ExtensionObject) && subReader.ReadToFollowing(ElementNames.ExtensionObjectName))
